@@ -16,6 +16,10 @@ public class JobTests {
 	void Play(string scene, params string[] frames) {
 		Console.SetOut(_screen);
 		_script = Program.Load(scene);
+		Frames(frames);
+	}
+
+	void Frames(params string[] frames) {
 		foreach (string frame in frames) { Program.Frame(_script, frame); }
 	}
 
@@ -41,8 +45,7 @@ public class JobTests {
 		AssertAreasMet(new float[] { 55, 70, 55 }, new float[] { 55, 40, 40, 55 });
 		Assert.Equal(Row("_rowX").Last().ep.x / 2, ((GameObject)Field(_script, "_core")).transform.position.x, 3);
 
-		Program.Frame(_script, "");
-		Program.Frame(_script, "");
+		Frames("", "");
 		Vector3 target = ((GameObject)Field(_script, "cameraTarget")).transform.position;
 		Assert.Equal(Row("_rowX").Last().ep.x / 2, target.x, 3);
 		Assert.Equal(Row("_rowY").Last().ep.y / 2, target.z, 3);
@@ -55,7 +58,7 @@ public class JobTests {
 		AssertAreasMet(new float[] { 60, 80 }, new float[] { 55, 40, 40, 55 });
 
 		// an item that is no number counts as 0, and the floor still builds
-		foreach (string frame in new[] { "click 20 40", "type 55,abc", "click 100 110" }) { Program.Frame(_script, frame); }
+		Frames("click 20 40", "type 55,abc", "click 100 110");
 		Assert.Equal(12 * 4, GameObject.FindGameObjectsWithTag("Unit").Length);
 		Assert.Equal(new float[] { 55, 0 }, Row("_rowX").Select(u => u.gboGoal));
 		Assert.InRange(Row("_rowX")[0].gboArea, 54.99f, 55.01f);
@@ -117,7 +120,7 @@ public class JobTests {
 		Assert.All(GameObject.FindGameObjectsWithTag("Unit"), g => Assert.Contains(g.renderer.sharedMaterials[2], variants));
 
 		// after the last image comes the first again
-		foreach (string frame in new[] { "click 900 650", "click 900 650", "" }) { Program.Frame(_script, frame); }
+		Frames("click 900 650", "click 900 650", "");
 		Assert.Equal("Button (804,548,220,220) genwonVars0", Shown("Button (804,"));
 		Assert.All(variants, m => Assert.Equal("varTextures0", m.mainTexture.name));
 	}

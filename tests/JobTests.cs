@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -49,6 +50,11 @@ public class JobTests {
 		Vector3 target = ((GameObject)Field(_script, "cameraTarget")).transform.position;
 		Assert.Equal(Row("_rowX").Last().ep.x / 2, target.x, 3);
 		Assert.Equal(Row("_rowY").Last().ep.y / 2, target.z, 3);
+
+		// a floor made without areas builds from its own defaults
+		floor plain = new floor(new Material[6], core: new GameObject("core")) { varMaterials = new Material[3] };
+		plain.update();
+		Assert.Equal(new float[] { 55, 70, 55, 55, 55 }, new[] { "_rowX", "_rowY" }.SelectMany(r => (unit[])Field(plain, r)).Select(u => u.gboGoal));
 	}
 
 	[Fact]
@@ -62,6 +68,12 @@ public class JobTests {
 		Assert.Equal(12 * 4, GameObject.FindGameObjectsWithTag("Unit").Length);
 		Assert.Equal(new float[] { 55, 0 }, Row("_rowX").Select(u => u.gboGoal));
 		Assert.InRange(Row("_rowX")[0].gboArea, 54.99f, 55.01f);
+
+		// a decimal point reads the same on a Dutch machine
+		CultureInfo.CurrentCulture = new CultureInfo("nl-NL");
+		Frames("click 20 40", "type 55.5,80", "click 100 110");
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(new float[] { 55.5f, 80 }, Row("_rowX").Select(u => u.gboGoal));
 	}
 
 	[Fact]

@@ -163,7 +163,7 @@ public class UnitTester : MonoBehaviour
 	    float output;
 	    try
 	    {
-	     output = float.Parse(inputValue);
+	     output = float.Parse(inputValue, System.Globalization.CultureInfo.InvariantCulture);
 	    }
 	    catch (System.Exception)
 	    {

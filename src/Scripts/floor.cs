@@ -33,8 +33,8 @@ public class floor  {
 	public floor(Material[] materials = null, float[] floorAreasX = null, float[] floorAreasY = null, GameObject core = null){
 		_materials = materials;
 		_core = core;
-		_floorAreasX = floorAreasX;
-		_floorAreasY = floorAreasY;
+		_floorAreasX = floorAreasX ?? _floorAreasX;
+		_floorAreasY = floorAreasY ?? _floorAreasY;
 		}
     public Material[] varMaterials{
 			get { return _varMaterials; }

@@ -119,13 +119,13 @@ public class meshBuilder {
 			}	
 		}
 		
-		float tDist = 0.33333334f;
+		float tDist = 1f / 3f;
 		
 		int flag = UnityEngine.Random.Range(0,2);
 
 		UVs = new Vector2[vertices3Draw.Length];
 		for (i = 0; i < UVs.Length; i++) {
-			if ((i) % 2 == 0) {					// als even
+			if (i % 2 == 0) {					// als even
 				if (i == 0) {UVs[i] = new Vector2(0,0);}
 				else {UVs[i] = new Vector2(UVs[i-2].x + v3Dist(vertices3Draw[i], vertices3Draw[i-2]) / v3Dist(vertices3Draw[0], vertices3Draw[1])* tDist, 0);}
 			}
@@ -259,7 +259,7 @@ public class meshBuilder {
 	// Mesh-manipulation methodes
 
 	public Mesh flipnormals(Mesh msh) {
-		int[] trianglesNew = new int[(msh.triangles.Length)];
+		int[] trianglesNew = new int[msh.triangles.Length];
 
 		for (int i = 0; i < msh.triangles.Length; i += 3) { 
 			trianglesNew[i] = msh.triangles[i];
@@ -275,7 +275,7 @@ public class meshBuilder {
 	
 	
 	public Mesh unifynormals(Mesh msh) {
-		int[] trianglesNew = new int[(msh.triangles.Length)];	
+		int[] trianglesNew = new int[msh.triangles.Length];	
 		for (int i = 0; i < msh.triangles.Length; i += 3) {
 			if (Mathf.Floor(i / 3) % 2 == 0) {
 				trianglesNew[i] = msh.triangles[i];
@@ -326,7 +326,7 @@ public class meshBuilder {
 		Vector3 v1 = v3subtract(pt2, pt0);
 		Vector3 perpv = Vector3.Cross(v0, v1);
 		
-		return (0.5f) * perpv.magnitude;			
+		return 0.5f * perpv.magnitude;			
 	}
 	
 	public float meshArea(Mesh msh) {
@@ -432,7 +432,7 @@ public class meshBuilder {
 		int jj = 0;
 		
 		// eerst alle vertices in een tijdelijke array
-		Vector3[] verticesNew = new Vector3[(_msh.vertices.Length + msh1.vertices.Length)];												// vertices arrays bestaan bijvoorbaat al
+		Vector3[] verticesNew = new Vector3[_msh.vertices.Length + msh1.vertices.Length];												// vertices arrays bestaan bijvoorbaat al
 		Vector2[] UVsNew = new Vector2[verticesNew.Length];
 		for (i = 0; i < _msh.vertices.Length; i++) {
 			verticesNew[jj] = _msh.vertices[i];
@@ -515,7 +515,6 @@ public class meshBuilder {
 
 	public GameObject addObject() {
 		MeshFilter meshFilter;
-		Material[] _materials1 = _materials;
 
 		_object.AddComponent(typeof(MeshRenderer));
 		_object.AddComponent(typeof(MeshFilter));

@@ -170,8 +170,8 @@ public class floor  {
 		s = v2sub(_rowX[_floorAreasX.Length-1].ep,_sp);
 		s = v2scale(s,.5f);
 		s = v2add(_sp, s);
-		_coreOffset = (Vector3)s;
-		_core.transform.position = (Vector3)s;
+		_coreOffset = s;
+		_core.transform.position = s;
 		
 		s = v2add(_sp, _rowXX[_floorAreasX.Length-1].ep);
 		s = v2scale(s,.5f);
@@ -254,7 +254,7 @@ public class floor  {
 		return new Vector2(v0.x + v1.x, v0.y + v1.y);
 	}
 	
-	Vector2 v3add(Vector3 v0, Vector3 v1){
+	Vector3 v3add(Vector3 v0, Vector3 v1){
 		return new Vector3(v0.x + v1.x, v0.y + v1.y, v0.z + v1.z);
 	}
 	
